@@ -39,15 +39,15 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException ) {
-			// A dropped connection or timeout triggers one reconnect and login, then a single
-			// retry. A second failure escapes as a raw WCF exception, not a COMException.
+			// A dropped connection triggers one reconnect and login, then a single retry. A
+			// second failure escapes as a raw WCF exception, not a COMException.
 			InicializaServer();
 			object x = com.AS_ApplyUpdates( ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData );
 			return (x == null) ? DBNull.Value : x;
-		} catch (TimeoutException ) {
+		} catch (TimeoutException a) {
+			// The server may already have applied the delta, so it reconnects but does not send it again.
 			InicializaServer();
-			object x = com.AS_ApplyUpdates( ProviderName,Delta,MaxErrors,out ErrorCount,ref OwnerData );
-			return (x == null) ? DBNull.Value : x;
+			throw new COMException(a.GetType().FullName +"  "+a.Message);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -308,7 +308,8 @@ namespace KNmNetsuBD
 
         /// <summary>
         /// Like the AS_ methods, this reconnects and logs in again once, then repeats the SQL call.
-        /// A failure inside the retry is not converted to a COMException.
+        /// A failure inside the retry is not converted to a COMException. After a timeout the server
+        /// may already have run the SQL, so it reconnects but throws instead of repeating it.
         /// </summary>
         public int EjecutarSQL( object pDataIN,out object pDataOUT, out string pStError  )  {
 		try {
@@ -327,14 +328,9 @@ namespace KNmNetsuBD
 			int retorno = com.EjecutarSQL( x,out y,out pStError );
 			pDataOUT = y;
 			return retorno;
-		} catch (TimeoutException ) {
+		} catch (TimeoutException a) {
 			InicializaServer();
-
-			object[] x = (object[])pDataIN;
-			object[] y;
-			int retorno = com.EjecutarSQL( x,out y,out pStError );
-			pDataOUT = y;
-			return retorno;
+			throw new COMException(a.GetType().FullName +"  "+a.Message);
 		} catch (Exception b) {
 			throw new COMException(b.GetType().FullName +"  "+b.Message);
 		}
@@ -352,6 +348,7 @@ namespace KNmNetsuBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null) ((IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
         }
         void OnChannelFaulted(object sender,EventArgs e) 

@@ -154,12 +154,16 @@ namespace KNmNetsuBD.Tests
         {
             Ingresar();
             Reiniciar();
+            // Under Mono the first call after a restart times out: SQL and deltas are not sent again,
+            // but the next call runs on the rebuilt channel with the replayed login.
+            Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => netsu.EjecutarSQL(new object[] { "INSERT" }, out datos, out error)).Message);
             Assert.Equal(0, netsu.EjecutarSQL(new object[] { "SELECT 1" }, out datos, out error));
             Assert.Equal("SELECT 1", ((object[])datos)[0]);
 
             Reiniciar();
             object owner = null, parametros = "";
             int registros;
+            Assert.Throws<COMException>(() => netsu.AS_ApplyUpdates("Reinicio", new byte[] { 8 }, -1, out registros, ref owner));
             Assert.Equal(DBNull.Value, netsu.AS_ApplyUpdates("Reinicio", new byte[] { 9 }, -1, out registros, ref owner));
             Reiniciar();
             Assert.Equal(new byte[] { 9 }, netsu.AS_GetRecords("Reinicio", -1, out registros, 0, "", ref parametros, ref owner));
