@@ -11,7 +11,7 @@ namespace KNmNetsuBD
         /// <summary>
         /// Set_Appserver must be called first so later calls have a channel to use.
         /// </summary>
-        void Set_Appserver(string valueA,string valueB);
+        void Set_Appserver(string host,string port);
         /// <summary>
         /// ProgramLogin returns 1 on a rejected login, and 0 with an error text when the server
         /// cannot be reached.

@@ -18,13 +18,13 @@ namespace KNmNetsuBD
         {
         }
         /// <summary>
-        /// Rebuilds the channel from the stored g_valueA/g_valueB and replays the last login
+        /// Rebuilds the channel from the stored g_host/g_port and replays the last login
         /// payload, so Set_Appserver and ProgramLogin must have run once before any retry. A login
         /// result of 1 becomes a COMException carrying the server's error text.
         /// </summary>
         void InicializaServer()
         {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
             {
                 throw new COMException(this.g_Txterror);
@@ -338,18 +338,18 @@ namespace KNmNetsuBD
 
 
 
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         /// <summary>
         /// This must run before any other call, because com is null until then. The two values are
         /// kept so InicializaServer can rebuild the channel.
         /// </summary>
-        public void Set_Appserver(string valueA,string valueB)
+        public void Set_Appserver(string host,string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null) ((IClientChannel)com).Abort();
-            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerService>(host, port).Channel;
         }
         void OnChannelFaulted(object sender,EventArgs e) 
         {

@@ -1,19 +1,18 @@
-using System;
 using System.ServiceModel;
 
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Makes the channel to the app server at net.tcp://{valueA}:{valueB}/ (host name and TCP port).
+    /// Makes the channel to the app server at net.tcp://{host}:{port}/.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel;
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+                new EndpointAddress("net.tcp://" + host + ":" + port + "/"));
             Channel = factory.CreateChannel();
         }
     }
