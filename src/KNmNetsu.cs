@@ -11,7 +11,7 @@ namespace KNmNetsuBD
     [ProgId("KNmNetsuBD.KNmNetsu")]
     public class KNmNetsu : IKNmNetsu, IAppServer, IDisposable
     {
-        private String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private String MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         ServiceReference.IAppServerService com;
 
         public KNmNetsu()
@@ -105,7 +105,7 @@ namespace KNmNetsuBD
 			InicializaServer();
 			return com.AS_DataRequest( ProviderName, x );
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -120,7 +120,7 @@ namespace KNmNetsuBD
 			InicializaServer();
 			return com.AS_GetProviderNames();
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -135,7 +135,7 @@ namespace KNmNetsuBD
 			InicializaServer();
 			return com.AS_GetParams( ProviderName, ref OwnerData );
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -150,7 +150,7 @@ namespace KNmNetsuBD
 			InicializaServer();
 			return com.AS_RowRequest( ProviderName, Row, RequestType, ref OwnerData );
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -167,7 +167,7 @@ namespace KNmNetsuBD
 		} catch (CommunicationException b) {
 			throw new COMException(b.Message);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
@@ -224,9 +224,9 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName +Message);
+			throw new COMException(a.GetType().FullName +MensajeInactividad);
 		} catch (Exception c) {
 			throw new COMException(c.GetType().FullName +c.Message);
 		}
@@ -238,9 +238,9 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-			throw new COMException(a.GetType().FullName+"  "+Message);
+			throw new COMException(a.GetType().FullName+"  "+MensajeInactividad);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (Exception c) {
 			throw new COMException(c.GetType().FullName+"  "+c.Message);
 		}
@@ -252,9 +252,9 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (Exception c) {
 			throw new COMException(c.GetType().FullName+"  "+c.Message);
 		}
@@ -268,9 +268,9 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (Exception c) {
 			throw new COMException(c.GetType().FullName+"  "+c.Message);
 		}
@@ -283,9 +283,9 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (TimeoutException a) {
-			throw new COMException(a.GetType().FullName+"  "+	Message);
+			throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
 		} catch (Exception c) {
 			throw new COMException(c.GetType().FullName+"  "+c.Message);
 		}
@@ -298,9 +298,9 @@ namespace KNmNetsuBD
             } catch (FaultException b) {
                 throw new COMException(b.Message);
             } catch (CommunicationException a) {
-                throw new COMException(a.GetType().FullName+"  "+	Message);
+                throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
             } catch (TimeoutException a) {
-                throw new COMException(a.GetType().FullName+"  "+	Message);
+                throw new COMException(a.GetType().FullName+"  "+	MensajeInactividad);
             } catch (Exception c) {
                 throw new COMException(c.GetType().FullName+"  "+c.Message);
             }
