@@ -33,17 +33,17 @@ namespace KNmNetsuBD
 
 	public object AS_ApplyUpdates(String ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData) {
 		try {
-			object x = com.AS_ApplyUpdates( ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData );
+			object retorno = com.AS_ApplyUpdates( ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData );
 			// COM callers get DBNull rather than null when the service returns nothing.
-			return (x == null) ? DBNull.Value : x;
+			return (retorno == null) ? DBNull.Value : retorno;
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException ) {
 			// A dropped connection triggers one reconnect and login, then a single retry. A
 			// second failure escapes as a raw WCF exception, not a COMException.
 			InicializaServer();
-			object x = com.AS_ApplyUpdates( ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData );
-			return (x == null) ? DBNull.Value : x;
+			object retorno = com.AS_ApplyUpdates( ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData );
+			return (retorno == null) ? DBNull.Value : retorno;
 		} catch (TimeoutException a) {
 			// The server may already have applied the delta, so it reconnects but does not send it again.
 			InicializaServer();
@@ -66,23 +66,23 @@ namespace KNmNetsuBD
 			x[0] = Params;
 		}
 		try {
-			object x2 = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
+			object retorno = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
 			// Params is reset to "" after the call, so the caller never sees the array the service
 			// returned through ref.
 			Params = "";
-			return x2;
+			return retorno;
 		} catch (FaultException  b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException ) {
 			InicializaServer();
-			object x3 = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
+			object retorno = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
 			Params = "";
-			return x3;
+			return retorno;
 		} catch (TimeoutException ) {
 			InicializaServer();
-			object x4 = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
+			object retorno = com.AS_GetRecords( ProviderName, Count, out RecsOut, Options, CommandText, ref x, ref OwnerData );
 			Params = "";
-			return x4;
+			return retorno;
 		} catch (Exception e) {
 			throw new COMException(e.GetType().FullName + e.Message);
 		}
