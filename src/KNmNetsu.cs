@@ -193,11 +193,11 @@ namespace KNmNetsuBD
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
-                    p_data_out = (object)0;
+                    p_data_out = 0;
                     p_txtError = a.Message;
                     return 0;
 		} catch (TimeoutException a) {
-                    p_data_out = (object)0;
+                    p_data_out = 0;
                     p_txtError = a.Message;
                     return 0;
 		} catch (Exception c) {
@@ -278,8 +278,7 @@ namespace KNmNetsuBD
         public int GenerarRMT( object pDataIN ) {
 		try {
 			object[] x = (object[])pDataIN;
-			int retorno = com.GenerarRMT( x );
-			return retorno;
+			return com.GenerarRMT( x );
 		} catch (FaultException b) {
 			throw new COMException(b.Message);
 		} catch (CommunicationException a) {
